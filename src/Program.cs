@@ -11,7 +11,7 @@ namespace Stopperet_a_Quadaro
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-        [MTAThread]
+        [STAThread]
         static void Main()
         {
             Application.Run(new Stopper());

@@ -48,6 +48,11 @@ namespace Stopperet_a_Quadaro
         static double Q = 1.020;
         double a = 0;
         bool startstop = true;
+        /// <summary>
+        /// Measures the running time since the last reset, so the count follows the clock and not
+        /// the number of timer ticks.
+        /// </summary>
+        System.Diagnostics.Stopwatch eltelt = new System.Diagnostics.Stopwatch();
 
         public Stopper()
         {
@@ -55,8 +60,20 @@ namespace Stopperet_a_Quadaro
         }
 
         /// <summary>
-        /// Advances the count by one step per tick. a runs from 0 to 97, so one displayed second is
-        /// 98 ticks. At the end the three labels are redrawn, zero-padded to two digits.
+        /// On each timer tick, takes as many steps as the measured running time calls for, 98 to a
+        /// second, however often the timer actually ticks.
+        /// </summary>
+        private void timerszamol_Utoler(object sender, EventArgs e)
+        {
+            while (timerszamol.Enabled && (c * 60 + b) * 98 + a < eltelt.ElapsedMilliseconds * 98 / 1000)
+            {
+                timerszamol_Tick(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// Advances the count by one step, a 98th of a second. a runs from 0 to 97, so one displayed
+        /// second is 98 steps. At the end the three labels are redrawn, zero-padded to two digits.
         /// </summary>
         private void timerszamol_Tick(object sender, EventArgs e)
         {
@@ -105,6 +122,7 @@ namespace Stopperet_a_Quadaro
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
                                     timerszamol.Enabled = true;
+                                    eltelt.Restart();
                                     startstop = false;
                                     buttonindit.Text = "Stop";
                                     // Restarting after the hour limit always clears the laps,
@@ -116,6 +134,7 @@ namespace Stopperet_a_Quadaro
                                 case DialogResult.No:
 
                                     timerszamol.Enabled = false;
+                                    eltelt.Reset();
                                     startstop = true;
                                     a = 0;
                                     b = 0;
@@ -160,6 +179,7 @@ namespace Stopperet_a_Quadaro
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
                                     timerszamol.Enabled = true;
+                                    eltelt.Restart();
                                     startstop = false;
                                     buttonindit.Text = "Stop";
                                     this.listBoxtarol.Items.Clear();
@@ -169,6 +189,7 @@ namespace Stopperet_a_Quadaro
                                 case DialogResult.No:
 
                                     timerszamol.Enabled = false;
+                                    eltelt.Reset();
                                     startstop = true;
                                     a = 0;
                                     b = 0;
@@ -224,6 +245,7 @@ namespace Stopperet_a_Quadaro
             if (startstop == false)
             {
                 timerszamol.Enabled = false;
+                eltelt.Stop();
                 startstop = true;
                 buttonindit.Text = "Folytat";
             }
@@ -234,6 +256,7 @@ namespace Stopperet_a_Quadaro
                 if (startstop == eseteckockatartalmaz)
                 {
                     timerszamol.Enabled = true;
+                    eltelt.Start();
                     startstop = false;
                     buttonindit.Text = "Stop";
                     buttonir.Enabled = true;
@@ -248,6 +271,7 @@ namespace Stopperet_a_Quadaro
         private void buttonnull_Click(object sender, EventArgs e)
         {
             timerszamol.Enabled = false;
+            eltelt.Reset();
             startstop = true;
             a = 0;
             b = 0;
@@ -300,6 +324,7 @@ namespace Stopperet_a_Quadaro
         private void menuItem17_Click(object sender, EventArgs e)
         {
             timerszamol.Enabled = false;
+            eltelt.Reset();
             startstop = true;
             a = 0;
             b = 0;
@@ -321,6 +346,7 @@ namespace Stopperet_a_Quadaro
             if (startstop == false)
             {
                 timerszamol.Enabled = false;
+                eltelt.Stop();
                 startstop = true;
                 buttonindit.Text = "Folytat";
             }
@@ -329,6 +355,7 @@ namespace Stopperet_a_Quadaro
                 if (startstop == eseteckockatartalmaz)
                 {
                     timerszamol.Enabled = true;
+                    eltelt.Start();
                     startstop = false;
                     buttonindit.Text = "Stop";
                     buttonir.Enabled = true;
@@ -357,6 +384,7 @@ namespace Stopperet_a_Quadaro
         private void menuItem2_Click_1(object sender, EventArgs e)
         {
             timerszamol.Enabled = false;
+            eltelt.Reset();
             startstop = true;
             a = 0;
             b = 0;
@@ -409,7 +437,7 @@ namespace Stopperet_a_Quadaro
             // timerszamol
             // 
             this.timerszamol.Interval = 9;
-            this.timerszamol.Tick += new EventHandler(this.timerszamol_Tick);
+            this.timerszamol.Tick += new EventHandler(this.timerszamol_Utoler);
             // 
             // buttonir
             // 

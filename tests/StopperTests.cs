@@ -53,24 +53,35 @@ namespace Stopperet_a_Quadaro.Tests
         }
 
         /// <summary>Raises the timer's own Tick event, as the running timer does.</summary>
-        void Tick(int times = 1)
+        void Tick() => typeof(Timer).GetMethod("OnTick", Private).Invoke(Timer, new object[] { EventArgs.Empty });
+
+        /// <summary>Takes counting steps of a 98th of a second, as a tick does once that much time has run.</summary>
+        void Step(int times = 1)
         {
-            MethodInfo onTick = typeof(Timer).GetMethod("OnTick", Private);
+            MethodInfo step = typeof(Stopper).GetMethod("timerszamol_Tick", Private);
             for (int i = 0; i < times; i++)
             {
-                onTick.Invoke(Timer, new object[] { EventArgs.Empty });
+                step.Invoke(form, new object[] { Timer, EventArgs.Empty });
             }
         }
 
         void Set(string field, object value) => typeof(Stopper).GetField(field, Private).SetValue(form, value);
 
-        /// <summary>Starts the watch at 59:59 with a = 97, so the next tick reaches the hour.</summary>
+        /// <summary>Starts the watch, lets 150 ms run, and sets 59:59 with a = 97, so the next step reaches the hour.</summary>
         void StartAtHourLimit()
         {
+            Button("buttonindit").PerformClick();
+            System.Threading.Thread.Sleep(150);
             Set("a", 97.0);
             Set("b", 59);
             Set("c", 59);
-            Button("buttonindit").PerformClick();
+        }
+
+        /// <summary>A tick right after the watch (re)starts shows less than a tenth of a second.</summary>
+        void AssertTickCountsFromZero()
+        {
+            Tick();
+            Assert.StartsWith("00:00,0", Display);
         }
 
         [Fact]
@@ -85,14 +96,18 @@ namespace Stopperet_a_Quadaro.Tests
                 Assert.Equal("Stop", start.Text);
                 Assert.True(Timer.Enabled);
                 Assert.True(Button("buttonir").Enabled);
-                Tick(2);
+                System.Threading.Thread.Sleep(300);
+                Tick();
                 press();
                 Assert.Equal("Folytat", start.Text);
                 Assert.False(Timer.Enabled);
+                System.Threading.Thread.Sleep(300);
                 press();
                 Assert.Equal("Stop", start.Text);
                 Assert.True(Timer.Enabled);
-                Assert.Equal("00:00,02", Display);
+                Tick();
+                Assert.StartsWith("00:00,", Display);  // the running time, without the pause
+                Assert.InRange(int.Parse(form.Controls["labelszazad"].Text), 30, 49);
                 Button("buttonnull").PerformClick();
             }
         }
@@ -100,26 +115,26 @@ namespace Stopperet_a_Quadaro.Tests
         [Fact]
         public void Tick_CountsHundredthsAndCarries()
         {
-            Tick();
+            Step();
             Assert.Equal("00:00,01", Display);
-            Tick(8);
+            Step(8);
             Assert.Equal("00:00,09", Display);
-            Tick(41);
+            Step(41);
             Assert.Equal("00:00,51", Display);  // 50 scaled by Q
-            Tick(47);
+            Step(47);
             Assert.Equal("00:00,99", Display);  // 97 scaled by Q
-            Tick();
+            Step();
             Assert.Equal("00:01,00", Display);
 
             Set("a", 97.0);
             Set("b", 10);
-            Tick();
+            Step();
             Assert.Equal("00:11,00", Display);
 
             Set("a", 97.0);
             Set("b", 59);
             Set("c", 10);
-            Tick();
+            Step();
             Assert.Equal("11:00,00", Display);
         }
 
@@ -128,9 +143,9 @@ namespace Stopperet_a_Quadaro.Tests
         {
             Button lap = Button("buttonir");
             Button("buttonindit").PerformClick();
-            Tick(3);
+            Step(3);
             lap.PerformClick();
-            Tick(95);
+            Step(95);
             lap.PerformClick();
             Assert.Equal(new object[] { "1. 00:00,03", "2. 00:01,00" }, Laps.Cast<object>());
 
@@ -147,19 +162,21 @@ namespace Stopperet_a_Quadaro.Tests
             foreach (Action reset in new Action[] { Button("buttonnull").PerformClick, Item("Menü", "Fájl", "Nullázás").PerformClick, Item("Nulláz").PerformClick })
             {
                 Button("buttonindit").PerformClick();
+                System.Threading.Thread.Sleep(150);
                 Set("b", 5);
                 Set("c", 2);
-                Tick(10);
+                Step(10);
                 Button("buttonir").PerformClick();
                 reset();
                 Assert.False(Timer.Enabled);
                 Assert.Equal("Indít", Button("buttonindit").Text);
                 Assert.Equal("00:00,00", Display);
                 Assert.Empty(Laps);
-                Tick();
-                Assert.Equal("00:00,01", Display);
+                Button("buttonindit").PerformClick();
+                AssertTickCountsFromZero();
                 Button("buttonir").PerformClick();
-                Assert.Equal("1. 00:00,01", Laps[0]);
+                Assert.StartsWith("1. 00:00,0", (string)Laps[0]);
+                reset();
             }
         }
 
@@ -175,7 +192,7 @@ namespace Stopperet_a_Quadaro.Tests
                 }
                 using (var boxes = new MessageBoxes(DialogResult.Yes))
                 {
-                    Tick();
+                    Step();
                     Assert.Equal(new[] { HourLimit }, boxes.Seen);
                 }
                 Assert.True(Timer.Enabled);
@@ -184,6 +201,7 @@ namespace Stopperet_a_Quadaro.Tests
                 Assert.Empty(Laps);
                 Button("buttonir").PerformClick();
                 Assert.Equal("1. 00:00,00", Laps[0]);
+                AssertTickCountsFromZero();
                 Button("buttonnull").PerformClick();
             }
         }
@@ -194,12 +212,15 @@ namespace Stopperet_a_Quadaro.Tests
             StartAtHourLimit();
             using (var boxes = new MessageBoxes(DialogResult.No))
             {
-                Tick();
+                Step();
                 Assert.Equal(new[] { HourLimit }, boxes.Seen);
             }
             Assert.False(Timer.Enabled);
             Assert.Equal("Indít", Button("buttonindit").Text);
             Assert.Equal("00:00,00", Display);
+            Button("buttonindit").PerformClick();
+            AssertTickCountsFromZero();
+            Button("buttonnull").PerformClick();
 
             foreach (DialogResult clear in new[] { DialogResult.No, DialogResult.Yes })
             {
@@ -207,13 +228,16 @@ namespace Stopperet_a_Quadaro.Tests
                 Button("buttonir").PerformClick();
                 using (var boxes = new MessageBoxes(DialogResult.No, clear))
                 {
-                    Tick();
+                    Step();
                     Assert.Equal(new[] { HourLimit, ClearLaps }, boxes.Seen);
                 }
                 Assert.False(Timer.Enabled);
                 Assert.Equal("Indít", Button("buttonindit").Text);
                 Assert.Equal("00:00,00", Display);
                 Assert.Equal(clear == DialogResult.Yes ? 0 : 1, Laps.Count);
+                Button("buttonindit").PerformClick();
+                AssertTickCountsFromZero();
+                Button("buttonnull").PerformClick();
             }
         }
 
