@@ -65,7 +65,7 @@ namespace Stopperet_a_Quadaro
         /// </summary>
         private void timerszamol_Utoler(object sender, EventArgs e)
         {
-            while (timerszamol.Enabled && (c * 60 + b) * 98 + a < eltelt.ElapsedMilliseconds * 98 / 1000)
+            while ((c * 60 + b) * 98 + a < eltelt.ElapsedMilliseconds * 98 / 1000)
             {
                 timerszamol_Tick(sender, e);
             }
