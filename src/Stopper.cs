@@ -241,7 +241,6 @@ namespace Stopperet_a_Quadaro
         /// </summary>
         private void buttonindit_Click(object sender, EventArgs e)
         {
-            bool eseteckockatartalmaz = true;
             if (startstop == false)
             {
                 timerszamol.Enabled = false;
@@ -251,9 +250,7 @@ namespace Stopperet_a_Quadaro
             }
             else
             {
-                // eseteckockatartalmaz is always true here, so this check passes whenever
-                // startstop is true.
-                if (startstop == eseteckockatartalmaz)
+                if (startstop == true)
                 {
                     timerszamol.Enabled = true;
                     eltelt.Start();
@@ -342,7 +339,6 @@ namespace Stopperet_a_Quadaro
         /// </summary>
         private void menuItem16_Click(object sender, EventArgs e)
         {
-            bool eseteckockatartalmaz = true;
             if (startstop == false)
             {
                 timerszamol.Enabled = false;
@@ -352,7 +348,7 @@ namespace Stopperet_a_Quadaro
             }
             else
             {
-                if (startstop == eseteckockatartalmaz)
+                if (startstop == true)
                 {
                     timerszamol.Enabled = true;
                     eltelt.Start();
