@@ -6,8 +6,8 @@ namespace Stopperet_a_Quadaro
     using System.Threading;
 
     /// <summary>
-    /// Main stopwatch form. Hundredths are held in a, seconds in b, minutes in c, and the next lap
-    /// number in sorszam; startstop is true while the timer is not running.
+    /// Main stopwatch form. Hundredths are held in szazad, seconds in mp, minutes in perc, and the
+    /// next lap number in sorszam; startstop is true while the timer is not running.
     /// </summary>
     public class Stopper : Form
     {
@@ -36,17 +36,17 @@ namespace Stopperet_a_Quadaro
 
         /// <summary>
         /// These are static, so seconds, minutes and lap numbering are shared by every Stopper
-        /// instance, while a and startstop belong to each form.
+        /// instance, while szazad and startstop belong to each form.
         /// </summary>
-        static int b = 0;
-        static int c = 0;
+        static int mp = 0;
+        static int perc = 0;
         static int sorszam = 1;
         /// <summary>
         /// Scales the hundredths display so that the counter's top value of 97 reads close to 99:
         /// 97 * 1.020 = 98.94, which Convert.ToInt32 rounds to 99.
         /// </summary>
-        static double Q = 1.020;
-        double a = 0;
+        static double szorzo = 1.020;
+        double szazad = 0;
         bool startstop = true;
         /// <summary>
         /// Measures the running time since the last reset, so the count follows the clock and not
@@ -65,43 +65,44 @@ namespace Stopperet_a_Quadaro
         /// </summary>
         private void timerszamol_Utoler(object sender, EventArgs e)
         {
-            while ((c * 60 + b) * 98 + a < eltelt.ElapsedMilliseconds * 98 / 1000)
+            while ((perc * 60 + mp) * 98 + szazad < eltelt.ElapsedMilliseconds * 98 / 1000)
             {
                 timerszamol_Tick(sender, e);
             }
         }
 
         /// <summary>
-        /// Advances the count by one step, a 98th of a second. a runs from 0 to 97, so one displayed
-        /// second is 98 steps. At the end the three labels are redrawn, zero-padded to two digits.
+        /// Advances the count by one step, a 98th of a second. szazad runs from 0 to 97, so one
+        /// displayed second is 98 steps. At the end the three labels are redrawn, zero-padded to
+        /// two digits.
         /// </summary>
         private void timerszamol_Tick(object sender, EventArgs e)
         {
-            // Only at 97 does the carry into seconds happen, so a never exceeds 97.
-            if (a != 97)
+            // Only at 97 does the carry into seconds happen, so szazad never exceeds 97.
+            if (szazad != 97)
             {
-                a++;
+                szazad++;
             }
             else
             {
-                // Seconds carry into minutes at 59 rather than after it, so b stays within 0 to
-                // 59.
-                if (b != 59)
+                // Seconds carry into minutes at 59 rather than after it, so mp stays within 0
+                // to 59.
+                if (mp != 59)
                 {
-                    a = 0;
-                    b++;
+                    szazad = 0;
+                    mp++;
                 }
                 else
                 {
-                    // Setting -1 and then incrementing leaves b at 0 after a minute carry.
-                    b = -1;
-                    c++;
+                    // Setting -1 and then incrementing leaves mp at 0 after a minute carry.
+                    mp = -1;
+                    perc++;
 
-                    a = 0;
-                    b++;
+                    szazad = 0;
+                    mp++;
                     // Reaching 60 minutes stops the timer and asks whether to restart. The display
                     // code below still runs and shows the values left by the chosen branch.
-                    if (c > 59)
+                    if (perc > 59)
                     {
                         // A lap number other than 1 means laps have been recorded. Only then does
                         // answering No also offer to clear them.
@@ -115,9 +116,9 @@ namespace Stopperet_a_Quadaro
                             {
                                 case DialogResult.Yes:
 
-                                    a = 0;
-                                    b = 0;
-                                    c = 0;
+                                    szazad = 0;
+                                    mp = 0;
+                                    perc = 0;
                                     this.labelmp.Text = "00";
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
@@ -136,9 +137,9 @@ namespace Stopperet_a_Quadaro
                                     timerszamol.Enabled = false;
                                     eltelt.Reset();
                                     startstop = true;
-                                    a = 0;
-                                    b = 0;
-                                    c = 0;
+                                    szazad = 0;
+                                    mp = 0;
+                                    perc = 0;
                                     this.labelmp.Text = "00";
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
@@ -172,9 +173,9 @@ namespace Stopperet_a_Quadaro
                             {
                                 case DialogResult.Yes:
 
-                                    a = 0;
-                                    b = 0;
-                                    c = 0;
+                                    szazad = 0;
+                                    mp = 0;
+                                    perc = 0;
                                     this.labelmp.Text = "00";
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
@@ -191,9 +192,9 @@ namespace Stopperet_a_Quadaro
                                     timerszamol.Enabled = false;
                                     eltelt.Reset();
                                     startstop = true;
-                                    a = 0;
-                                    b = 0;
-                                    c = 0;
+                                    szazad = 0;
+                                    mp = 0;
+                                    perc = 0;
                                     this.labelmp.Text = "00";
                                     this.labelszazad.Text = "00";
                                     this.labelperc.Text = "00";
@@ -205,38 +206,38 @@ namespace Stopperet_a_Quadaro
                 }
             }
 
-            // Values below 10 are padded and shown unscaled. From 10 upward the Q scaling applies,
+            // Values below 10 are padded and shown unscaled. From 10 upward the szorzo scaling applies,
             // so the shown hundredths are not always the raw count.
-            if (a < 10)
+            if (szazad < 10)
             {
-                this.labelszazad.Text = "0" + Convert.ToString(a);
+                this.labelszazad.Text = "0" + Convert.ToString(szazad);
             }
             else
             {
-                this.labelszazad.Text = Convert.ToString(Convert.ToInt32(a * Q));
+                this.labelszazad.Text = Convert.ToString(Convert.ToInt32(szazad * szorzo));
             }
 
-            if (b < 10)
+            if (mp < 10)
             {
-                this.labelmp.Text = "0" + Convert.ToString(b);
+                this.labelmp.Text = "0" + Convert.ToString(mp);
             }
             else
             {
-                this.labelmp.Text = Convert.ToString(b);
+                this.labelmp.Text = Convert.ToString(mp);
             }
 
-            if (c < 10)
+            if (perc < 10)
             {
-                this.labelperc.Text = "0" + Convert.ToString(c);
+                this.labelperc.Text = "0" + Convert.ToString(perc);
             }
             else
             {
-                this.labelperc.Text = Convert.ToString(c);
+                this.labelperc.Text = Convert.ToString(perc);
             }
         }
 
         /// <summary>
-        /// Toggles between running and paused. Pausing keeps a, b and c, so the next press
+        /// Toggles between running and paused. Pausing keeps szazad, mp and perc, so the next press
         /// continues from the same time. Starting also enables the lap button.
         /// </summary>
         private void buttonindit_Click(object sender, EventArgs e)
@@ -270,9 +271,9 @@ namespace Stopperet_a_Quadaro
             timerszamol.Enabled = false;
             eltelt.Reset();
             startstop = true;
-            a = 0;
-            b = 0;
-            c = 0;
+            szazad = 0;
+            mp = 0;
+            perc = 0;
             this.labelmp.Text = "00";
             this.labelszazad.Text = "00";
             this.labelperc.Text = "00";
@@ -283,7 +284,7 @@ namespace Stopperet_a_Quadaro
 
         /// <summary>
         /// Records the currently displayed time as a numbered lap in the form "n. mm:ss,hh". The
-        /// text is read from the labels, so it matches the screen, including the Q scaling.
+        /// text is read from the labels, so it matches the screen, including the szorzo scaling.
         /// </summary>
         private void buttonir_Click(object sender, EventArgs e)
         {
@@ -323,9 +324,9 @@ namespace Stopperet_a_Quadaro
             timerszamol.Enabled = false;
             eltelt.Reset();
             startstop = true;
-            a = 0;
-            b = 0;
-            c = 0;
+            szazad = 0;
+            mp = 0;
+            perc = 0;
             this.labelmp.Text = "00";
             this.labelszazad.Text = "00";
             this.labelperc.Text = "00";
@@ -382,9 +383,9 @@ namespace Stopperet_a_Quadaro
             timerszamol.Enabled = false;
             eltelt.Reset();
             startstop = true;
-            a = 0;
-            b = 0;
-            c = 0;
+            szazad = 0;
+            mp = 0;
+            perc = 0;
             this.labelmp.Text = "00";
             this.labelszazad.Text = "00";
             this.labelperc.Text = "00";

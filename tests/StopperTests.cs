@@ -67,14 +67,14 @@ namespace Stopperet_a_Quadaro.Tests
 
         void Set(string field, object value) => typeof(Stopper).GetField(field, Private).SetValue(form, value);
 
-        /// <summary>Starts the watch, lets 150 ms run, and sets 59:59 with a = 97, so the next step reaches the hour.</summary>
+        /// <summary>Starts the watch, lets 150 ms run, and sets 59:59 with szazad = 97, so the next step reaches the hour.</summary>
         void StartAtHourLimit()
         {
             Button("buttonindit").PerformClick();
             System.Threading.Thread.Sleep(150);
-            Set("a", 97.0);
-            Set("b", 59);
-            Set("c", 59);
+            Set("szazad", 97.0);
+            Set("mp", 59);
+            Set("perc", 59);
         }
 
         /// <summary>A tick right after the watch (re)starts shows less than a tenth of a second.</summary>
@@ -120,20 +120,20 @@ namespace Stopperet_a_Quadaro.Tests
             Step(8);
             Assert.Equal("00:00,09", Display);
             Step(41);
-            Assert.Equal("00:00,51", Display);  // 50 scaled by Q
+            Assert.Equal("00:00,51", Display);  // 50 scaled by szorzo
             Step(47);
-            Assert.Equal("00:00,99", Display);  // 97 scaled by Q
+            Assert.Equal("00:00,99", Display);  // 97 scaled by szorzo
             Step();
             Assert.Equal("00:01,00", Display);
 
-            Set("a", 97.0);
-            Set("b", 10);
+            Set("szazad", 97.0);
+            Set("mp", 10);
             Step();
             Assert.Equal("00:11,00", Display);
 
-            Set("a", 97.0);
-            Set("b", 59);
-            Set("c", 10);
+            Set("szazad", 97.0);
+            Set("mp", 59);
+            Set("perc", 10);
             Step();
             Assert.Equal("11:00,00", Display);
         }
@@ -163,8 +163,8 @@ namespace Stopperet_a_Quadaro.Tests
             {
                 Button("buttonindit").PerformClick();
                 System.Threading.Thread.Sleep(150);
-                Set("b", 5);
-                Set("c", 2);
+                Set("mp", 5);
+                Set("perc", 2);
                 Step(10);
                 Button("buttonir").PerformClick();
                 reset();
