@@ -15,7 +15,7 @@ namespace Stopperet_a_Quadaro
         private Button buttonnull;
         private Button buttonindit;
         private Label labelszazad;
-        private Label lavelvalaszto;
+        private Label labelvalaszto;
         private Label labelmp;
         private Label labelvalasztoperc;
         private Label labelperc;
@@ -413,7 +413,7 @@ namespace Stopperet_a_Quadaro
             this.buttonnull = new Button();
             this.buttonindit = new Button();
             this.labelszazad = new Label();
-            this.lavelvalaszto = new Label();
+            this.labelvalaszto = new Label();
             this.labelmp = new Label();
             this.labelvalasztoperc = new Label();
             this.labelperc = new Label();
@@ -476,14 +476,14 @@ namespace Stopperet_a_Quadaro
             this.labelszazad.Size = new Size(49, 47);
             this.labelszazad.Text = "00";
             // 
-            // lavelvalaszto
+            // labelvalaszto
             // 
-            this.lavelvalaszto.Font = new Font("Bookman Old Style", 24F, FontStyle.Bold);
-            this.lavelvalaszto.ForeColor = Color.DarkRed;
-            this.lavelvalaszto.Location = new Point(146, 30);
-            this.lavelvalaszto.Name = "lavelvalaszto";
-            this.lavelvalaszto.Size = new Size(19, 35);
-            this.lavelvalaszto.Text = ":";
+            this.labelvalaszto.Font = new Font("Bookman Old Style", 24F, FontStyle.Bold);
+            this.labelvalaszto.ForeColor = Color.DarkRed;
+            this.labelvalaszto.Location = new Point(146, 30);
+            this.labelvalaszto.Name = "labelvalaszto";
+            this.labelvalaszto.Size = new Size(19, 35);
+            this.labelvalaszto.Text = ":";
             // 
             // labelmp
             // 
@@ -593,7 +593,7 @@ namespace Stopperet_a_Quadaro
             this.Controls.Add(this.labelperc);
             this.Controls.Add(this.labelvalasztoperc);
             this.Controls.Add(this.labelmp);
-            this.Controls.Add(this.lavelvalaszto);
+            this.Controls.Add(this.labelvalaszto);
             this.Controls.Add(this.labelszazad);
             this.Controls.Add(this.buttonindit);
             this.Controls.Add(this.buttonnull);
