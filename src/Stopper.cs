@@ -63,11 +63,11 @@ namespace Stopperet_a_Quadaro
         /// On each timer tick, takes as many steps as the measured running time calls for, 98 to a
         /// second, however often the timer actually ticks.
         /// </summary>
-        private void timerszamol_Utoler(object sender, EventArgs e)
+        private void timerszamol_Tick(object sender, EventArgs e)
         {
             while ((perc * 60 + mp) * 98 + szazad < eltelt.ElapsedMilliseconds * 98 / 1000)
             {
-                timerszamol_Tick(sender, e);
+                Leptet(sender, e);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Stopperet_a_Quadaro
         /// displayed second is 98 steps. At the end the three labels are redrawn, zero-padded to
         /// two digits.
         /// </summary>
-        private void timerszamol_Tick(object sender, EventArgs e)
+        private void Leptet(object sender, EventArgs e)
         {
             // Only at 97 does the carry into seconds happen, so szazad never exceeds 97.
             if (szazad != 97)
@@ -434,7 +434,7 @@ namespace Stopperet_a_Quadaro
             // timerszamol
             // 
             this.timerszamol.Interval = 9;
-            this.timerszamol.Tick += new EventHandler(this.timerszamol_Utoler);
+            this.timerszamol.Tick += new EventHandler(this.timerszamol_Tick);
             // 
             // buttonir
             // 

@@ -58,7 +58,7 @@ namespace Stopperet_a_Quadaro.Tests
         /// <summary>Takes counting steps of a 98th of a second, as a tick does once that much time has run.</summary>
         void Step(int times = 1)
         {
-            MethodInfo step = typeof(Stopper).GetMethod("timerszamol_Tick", Private);
+            MethodInfo step = typeof(Stopper).GetMethod("Leptet", Private);
             for (int i = 0; i < times; i++)
             {
                 step.Invoke(form, new object[] { Timer, EventArgs.Empty });
