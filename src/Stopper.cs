@@ -85,8 +85,8 @@ namespace Stopperet_a_Quadaro
             }
             else
             {
-                // Seconds carry into minutes at 59 rather than after it, so mp stays within 0
-                // to 59.
+                // Seconds carry into minutes at 59 rather than after it, so mp stays within 0 to
+                // 59.
                 if (mp != 59)
                 {
                     szazad = 0;
